@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SmoothMouseLook : MonoBehaviour
+{
+    public Quaternion originalRotation;
+}
