@@ -7,9 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Object { }
-
-    public class Material : Object { }
+    public class Material { }
 
     public record struct Vector3(float x, float y, float z);
 
@@ -18,14 +16,14 @@ namespace UnityEngine
         public Vector3 eulerAngles { get; set; }
     }
 
-    public class Component : Object
+    public class Component
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
     }
 
-    public class GameObject : Object
+    public class GameObject
     {
         readonly List<Component> components = new List<Component>();
         public GameObject() { transform = AddComponent<Transform>(); }
