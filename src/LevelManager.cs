@@ -188,8 +188,8 @@ public class LevelManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1.2f);
         // The ms flag makes the success panel and unlock run once, even though many coroutines
-        // reach this point.
-        if (!ms)
+        // reach this point; a mission that has already failed stays failed.
+        if (!ms && !mf)
         {
             ms = true;
             missionSuccess.SetActive(true);
@@ -207,7 +207,7 @@ public class LevelManager : MonoBehaviour
     void CheckMissionFailFlags()
     {
         // A timeout fails at once with no delay, unlike the health path.
-        if (gameUI.time.text.Equals("0:00") && !mf)
+        if (gameUI.time.text.Equals("0:00") && !mf && !ms)
         {
             mf = true;
             missionFail.SetActive(true);
@@ -226,8 +226,8 @@ public class LevelManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1.2f);
         // The shared mf flag means a timeout and a health loss together show the fail panel and
-        // the ad only once.
-        if (!mf)
+        // the ad only once; none shows after a success.
+        if (!mf && !ms)
         {
             mf = true;
             missionFail.SetActive(true);

@@ -80,9 +80,12 @@ public class LevelManagerTests
         Program.Play(manager, "3/3 1:59 100%", 20);
         Assert.False(manager.missionSuccess.activeSelf);
         Assert.Equal(unlocked, PlayerPrefs.GetInt("UnlockedLevels"));
+        Program.Play(manager, "3/3 0:00 0%", 20);
+        Assert.False(manager.missionFail.activeSelf);
+        Assert.DoesNotContain("Non-incentive ad", log.ToString());
     }
 
-    [Theory, InlineData("0/3 0:00 50%", 0, 1), InlineData("0/3 1:59 0%", 11, 3), InlineData("0/3 0:00 0%", 0, 1)]
+    [Theory, InlineData("0/3 0:00 50%", 0, 1), InlineData("0/3 1:59 0%", 11, 3), InlineData("0/3 0:00 0%", 0, 1), InlineData("3/3 0:00 50%", 0, 1)]
     public void FailsMissionOnTimeOutOrHealthWithOneAd(string hud, int framesHidden, int framesToShow)
     {
         var manager = Started();
@@ -92,5 +95,6 @@ public class LevelManagerTests
         Assert.True(manager.missionFail.activeSelf);
         Program.Play(manager, hud, 20);
         Assert.Single(Regex.Matches(log.ToString(), "Non-incentive ad asked of unity"));
+        Assert.False(manager.missionSuccess.activeSelf);
     }
 }
