@@ -12,9 +12,9 @@ public class LevelManager : MonoBehaviour
 
     void Awake() 
     {
-        int var= PlayerPrefs.GetInt("LevelId", 1);
+        int levelId= PlayerPrefs.GetInt("LevelId", 1);
         SetPlayerPosition(PlayerPrefs.GetInt("LevelId", 1));
-        _SetEnviroment(var);
+        _SetEnviroment(levelId);
     }
     public GameObject[] _enivroment;
     /// <summary>
