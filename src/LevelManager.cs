@@ -146,7 +146,7 @@ public class LevelManager : MonoBehaviour
         player.position = _emptyObj.position;
         // Setting originalRotation means the mouse look begins from the spawn point's facing
         // instead of keeping its old base rotation.
-        smoothMouseLook.originalRotation.eulerAngles = new Vector3(_emptyObj.eulerAngles.x, _emptyObj.eulerAngles.y, _emptyObj.eulerAngles.z);
+        smoothMouseLook.originalRotation.eulerAngles = _emptyObj.eulerAngles;
     }
     void SpawnEnemies(int _levelId)
     {
