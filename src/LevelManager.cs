@@ -13,7 +13,7 @@ public class LevelManager : MonoBehaviour
     void Awake() 
     {
         int levelId= PlayerPrefs.GetInt("LevelId", 1);
-        SetPlayerPosition(PlayerPrefs.GetInt("LevelId", 1));
+        SetPlayerPosition(levelId);
         _SetEnviroment(levelId);
     }
     public GameObject[] _enivroment;
